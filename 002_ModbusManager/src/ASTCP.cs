@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Net.Sockets;
+
+namespace ModbusManager
+{
+    /// <summary>
+    /// Polls one ASCII-protocol device over TCP, one request and one reply per call.
+    /// </summary>
+    public class ASTCP
+    {
+        public String IPstring { get; set; }
+        public int Port { get; set; }
+        public byte SlaveAdr { get; set; }
+
+        public ASTCP(String IPstring, int Port, byte SlaveAdr)
+        {
+            this.IPstring = IPstring;
+            this.Port = Port;
+            this.SlaveAdr = SlaveAdr;
+        }
+
+        private String[] getOperater(String str)
+        {
+            char[] charArr = str.ToArray();
+            List<String> arrStr = new List<String>();
+
+            for (int i = 0; i < charArr.Length; i++)
+            {
+                if(charArr[i]=='+'||charArr[i]=='-')
+                {
+                    arrStr.Add(charArr[i] + "");
+                }
+            }
+
+            return arrStr.ToArray(); ;
+        }
+
+        /// <summary>
+        /// Opens a new TcpClient on each call; a failed connection or parse error outside the try
+        /// goes to the caller.
+        /// </summary>
+        public List<String> getData()
+        {
+            List<String> res = new List<String>();
+            TcpClient tcpC = new TcpClient(IPstring, Port);
+            NetworkStream ns = tcpC.GetStream();
+            
+
+                        byte slaveAdrByte = SlaveAdr;
+                        string deviceAddress = String.Format("{0:X2}", slaveAdrByte);
+                        string mess = "#"+ deviceAddress +"\r";
+            byte[] bToSend = System.Text.Encoding.ASCII.GetBytes(mess);
+            ns.Write(bToSend, 0, bToSend.Length);
+            bToSend = new byte[256];
+            string strRec = "";
+            // Reads until a CR arrives; a peer that closes first makes Read return 0 and the loop
+            // never ends.
+            while (true)
+            {
+                int k = ns.Read(bToSend, 0, bToSend.Length);
+                strRec = strRec + System.Text.Encoding.ASCII.GetString(bToSend, 0, k);
+
+                if (strRec.Contains("\r"))
+                {
+                    break;
+                }
+            }
+
+            String[] arrOperater = getOperater(strRec);
+            
+            // Drops the 2-char prefix and the final char, taken to be the CR.
+            strRec = strRec.Substring(2, strRec.Length - 3);
+            String[] arrStrReceive = strRec.Split('+', '-');
+
+            try
+            {
+                for (int i = 0; i < arrStrReceive.Length; i++)
+                {
+                    Console.WriteLine("Address "+(i+1).ToString()+" >>> "+arrOperater[i] + arrStrReceive[i]);
+                    float rep_val = float.Parse(arrStrReceive[i]);
+                    if (arrOperater[i].Equals("-"))
+                        rep_val *= -1;
+                    res.Add(rep_val.ToString());
+                }
+            }
+            catch (Exception e)
+            {
+                ns.Close();
+            }
+            
+            return res;
+        }
+    }
+}

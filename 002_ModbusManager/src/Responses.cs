@@ -1,0 +1,12 @@
+namespace ModbusManager
+{
+    /// <summary>
+    /// Holds no state or members; constructing it has no effect.
+    /// </summary>
+    public class Responses
+    {
+        public Responses()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Main
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class WinTester
+    {
+    }
+}
