@@ -63,6 +63,14 @@ namespace ServerManager
         }
         public void StartUploadingTimerOffsetZero()
         {
+            // The first tick waits for the next whole multiple of the period on the clock, then the
+            // period is restored so the ticks after it come every period.
+            Period period = UploadingPeriod;
+            uploadingTimer.Interval -= System.DateTime.Now.TimeOfDay.TotalMilliseconds % uploadingTimer.Interval;
+            ElapsedEventHandler restore = null;
+            restore = (sender, e) => { uploadingTimer.Elapsed -= restore; UploadingPeriod = period; };
+            uploadingTimer.Elapsed += restore;
+            StartUploadingTimer();
         }
         public void StopUploadingTimer()
         {
