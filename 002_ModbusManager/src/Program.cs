@@ -22,15 +22,16 @@ namespace ModbusManager
             ModbusManager M = new ModbusManager();
 
             ushort[] trns = new ushort[] { 1,2,3};
-            // Passing null dataTypes makes Array.ConvertAll throw.
-            Reader reader = new Reader("127.0.0.1", 502, 5 , trns,null);
+            // Holding registers (function 3) for the three addresses.
+            byte[] types = new byte[] { 3, 3, 3 };
+            Reader reader = new Reader("127.0.0.1", 502, 5 , trns, types);
             M.Workers.Add(reader);
             M.Start();
             Console.WriteLine("GOOOO");
             Console.ReadLine();
             reader.Stop();
 
-            reader = new Reader("127.0.0.1", 502, 6, trns, null);
+            reader = new Reader("127.0.0.1", 502, 6, trns, types);
             M.Workers.Add(reader);
             M.Start();
             Console.ReadLine();

@@ -618,8 +618,8 @@ namespace ModbusManager
         }
 
         /// <summary>
-        /// Timer and thread for TCP and RTU only; SQL, MySQL and CAL were already started in their
-        /// constructors.
+        /// Thread and timer for TCP and RTU; SQL, MySQL and CAL, started in their constructors, run
+        /// on the timer re, which this enables again after Stop.
         /// </summary>
         public void Start()
         {
@@ -654,12 +654,11 @@ namespace ModbusManager
                 ErrorLogger.ErrorLogger.Write(ex.Message + "\n" + ex.StackTrace);
             }
             //THREAD FINISH
-            if (ConnectionMode != ModbusMode.ASRTU && ConnectionMode != ModbusMode.ASTCP) Refresher.Enabled = true;
+            if (ConnectionMode != ModbusMode.ASRTU && ConnectionMode != ModbusMode.ASTCP) (Refresher ?? re).Enabled = true;
         }
 
         /// <summary>
-        /// The last branch covers RTU, and also SQL, MySQL and CAL, where Refresher and
-        /// serialReader are null.
+        /// ASTCP, SQL, MySQL and CAL stop their timer re; the last branch is RTU.
         /// </summary>
         public void Stop()
         {
@@ -675,7 +674,7 @@ namespace ModbusManager
                 re.Enabled = false;
                 serialPort.Close();
             }
-            else if (ConnectionMode == ModbusMode.ASTCP)
+            else if (ConnectionMode != ModbusMode.RTU)
             {
                 re.Enabled = false;
             }
