@@ -204,6 +204,7 @@ namespace ModulePair
 		/// Reads the address of the config for the current Mode; RTU modes have none and give an
 		/// empty string, and a null config for that Mode throws.
 		/// </summary>
+		[XmlIgnore]
 		public string IPAddress 
 		{
 			get
@@ -374,6 +375,7 @@ namespace ModulePair
 				/// <summary>
 				/// Any DataType other than "short", including null, is treated as ushort.
 				/// </summary>
+				[XmlIgnore]
 				public Type dataType
 				{
 					get
@@ -416,6 +418,7 @@ namespace ModulePair
 					}
 				}
 				public float PresentValue { get { return value; } }
+				[XmlIgnore]
 				public Device OwnerDevice { get; set; }
 				public float Zero { get; set; } = 0;
 				public float Max { get; set; } = 0;
@@ -431,6 +434,7 @@ namespace ModulePair
 
 				public void ResetEvent()
 				{
+					ValueChanged = null;
 				}
 
 				public delegate void ValueChangedEventHandler(object sender, RegisterEventArgs e);

@@ -52,7 +52,7 @@ namespace ModulePair
             // Paths are relative, so they resolve against the working directory; a missing Dev
             // folder throws.
             ProbStore = FileManagement.FileManagement.ReadFromXmlFile<Probes>("Pb\\Pbs.dx");
-            string[] _deviceFiles = Directory.GetFiles(@"Dev\");
+            string[] _deviceFiles = Directory.GetFiles("Dev");
 
             foreach (string _device in _deviceFiles.Where(name => name.EndsWith(".dvx")))
             {
@@ -70,7 +70,7 @@ namespace ModulePair
         public void UpdateStore()
         {
             ProbStore = FileManagement.FileManagement.ReadFromXmlFile<Probes>("Pb\\Pbs.dx");
-            string[] _deviceFiles = Directory.GetFiles(@"Dev\");
+            string[] _deviceFiles = Directory.GetFiles("Dev");
             // Cleared only after the probe file and folder listing succeed, so a failure there
             // leaves the old store in place.
             this.DeviceStore.Clear();

@@ -17,6 +17,7 @@ namespace ModulePair
         /// 已经开启的串口
         /// </summary>
         [NonSerialized]
+        [System.Xml.Serialization.XmlIgnore]
         public List<SerialPort> SerialPorts;
         /// <summary>
         /// 各串口配置
@@ -152,13 +153,20 @@ namespace ModulePair
             return copy;
         }
         /// <summary>
-        /// Loading and saving are empty here: calling either changes no state and touches no file.
+        /// Reads a file written by SaveConfig into this object, then builds its serial ports.
         /// </summary>
         public void LoadConfig(string FilePath)
         {
+            UserConfig loaded = FileManagement.FileManagement.ReadFromXmlFile<UserConfig>(FilePath);
+            this.SerialPortConfigs = loaded.SerialPortConfigs;
+            this.ModuleList = loaded.ModuleList;
+            this.PairedList = loaded.PairedList;
+            BuildSerialPorts();
         }
         public void SaveConfig(string FilePath)
         {
+            using (var writer = new System.IO.StreamWriter(FilePath))
+                new System.Xml.Serialization.XmlSerializer(typeof(UserConfig)).Serialize(writer, this);
         }
         /// <summary>
         /// 模块列表
