@@ -25,6 +25,8 @@ namespace CoreTests
         {
             socat.Kill();
             socat.WaitForExit();
+            File.Delete(A);
+            File.Delete(B);
         }
     }
 }
