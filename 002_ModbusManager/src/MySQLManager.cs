@@ -119,6 +119,7 @@ namespace ModbusManager
             }
             catch (Exception e)
             {
+                lstResult.Clear();
                 for (int i = 0; i < 30; i++)
                 {
                     lstResult.Add("0");

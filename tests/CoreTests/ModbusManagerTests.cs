@@ -137,6 +137,8 @@ namespace CoreTests
             Assert.Equal(new[] { "4.5", "3.5", "2", "1" }, withStatus.getData());
             var withoutStatus = new MySQLManager("127.0.0.1", "3306", "tester", "tester", "without_status", "instruments_test", new ushort[] { 2, 0 }, false);
             Assert.Equal(new[] { "30", "10", "1", "1" }, withoutStatus.getData());
+            var pastTheRow = new MySQLManager("127.0.0.1", "3306", "tester", "tester", "with_status", "instruments_test", new ushort[] { 1, 2 }, true);
+            Assert.Equal(Enumerable.Repeat("0", 30), pastTheRow.getData());
             var unreachable = new MySQLManager("127.0.0.1", "1", "tester", "tester", "with_status", "instruments_test", new ushort[] { 0 }, true);
             Assert.Equal(Enumerable.Repeat("0", 30), unreachable.getData());
 
