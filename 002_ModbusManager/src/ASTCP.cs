@@ -39,13 +39,13 @@ namespace ModbusManager
         }
 
         /// <summary>
-        /// Opens a new TcpClient on each call; a failed connection or parse error outside the try
-        /// goes to the caller.
+        /// Opens a new TcpClient on each call and closes it on return; a failed or closed connection
+        /// and a reply that does not parse go to the caller.
         /// </summary>
         public List<String> getData()
         {
             List<String> res = new List<String>();
-            TcpClient tcpC = new TcpClient(IPstring, Port);
+            using TcpClient tcpC = new TcpClient(IPstring, Port);
             NetworkStream ns = tcpC.GetStream();
             
 
@@ -56,11 +56,11 @@ namespace ModbusManager
             ns.Write(bToSend, 0, bToSend.Length);
             bToSend = new byte[256];
             string strRec = "";
-            // Reads until a CR arrives; a peer that closes first makes Read return 0 and the loop
-            // never ends.
+            // Reads until a CR arrives; a peer that closes first makes Read return 0.
             while (true)
             {
                 int k = ns.Read(bToSend, 0, bToSend.Length);
+                if (k == 0) throw new System.IO.IOException("The connection was closed before the reply ended.");
                 strRec = strRec + System.Text.Encoding.ASCII.GetString(bToSend, 0, k);
 
                 if (strRec.Contains("\r"))
@@ -89,6 +89,7 @@ namespace ModbusManager
             catch (Exception e)
             {
                 ns.Close();
+                throw;
             }
             
             return res;

@@ -30,6 +30,7 @@ namespace ModbusManager
             Console.WriteLine("GOOOO");
             Console.ReadLine();
             reader.Stop();
+            M.Workers.Remove(reader);
 
             reader = new Reader("127.0.0.1", 502, 6, trns, types);
             M.Workers.Add(reader);

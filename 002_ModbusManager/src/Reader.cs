@@ -121,7 +121,7 @@ namespace ModbusManager
         private int lengthDevice = 0;
         private int countAS = 0;
         /// <summary>
-        /// Error flag per device slot for ASRTU; a device index of 11 or more would overflow it.
+        /// Error flag per device slot for ASRTU, one for each device.
         /// </summary>
         private bool[] bError = new bool[11];
 
@@ -274,8 +274,8 @@ namespace ModbusManager
         }
 
         /// <summary>
-        /// ASCII over serial: the port is opened on each timer tick and closed once a full reply
-        /// has been parsed.
+        /// ASCII over serial: the port is opened on each timer tick and closed once the last
+        /// device's reply has been parsed.
         /// </summary>
         public Reader(SerialPort Port, SerialDeviceInfo[] DeviceDatas, bool modbus)
         {
@@ -283,6 +283,7 @@ namespace ModbusManager
             {
                 ConnectionMode = ModbusMode.ASRTU;
                 this.deviceDatas = DeviceDatas;
+                this.bError = new bool[DeviceDatas.Length];
 
                 serialPort = Port;
                 serialPort.DataReceived += new SerialDataReceivedEventHandler(sp_DataReceived);
@@ -437,10 +438,11 @@ namespace ModbusManager
 
         private void Refresher_Elapsed4(object sender, ElapsedEventArgs e)
         {
-            // Opening a port that is already open throws, which ends this tick without sending
-            // anything.
-            serialPort.Open();
+            // The port stays open when a reply was lost, so it is opened only when closed; the
+            // replies of this tick are counted from the first device again.
+            if (!serialPort.IsOpen) serialPort.Open();
             lengthDevice = deviceDatas.Length;
+            countAS = 0;
 
             for (int count = 0; count < deviceDatas.Length; count++)
             {
@@ -454,14 +456,13 @@ namespace ModbusManager
             }
         }
         /// <summary>
-        /// Connects and reads outside the try, so a network failure escapes this handler instead of
-        /// being logged.
+        /// A network failure or a bad reply is logged like the other handlers' errors.
         /// </summary>
         private void Refresher_Elapsed5(Object sender, ElapsedEventArgs e)
         {
-            lstResultASTCP = aSTCP.getData();
             try
             {
+                lstResultASTCP = aSTCP.getData();
                 if (ValueUpdated != null)
                 {
 
@@ -517,8 +518,8 @@ namespace ModbusManager
         }
 
         /// <summary>
-        /// Treats the replies as one per device in send order, so a lost reply shifts values onto
-        /// the next device.
+        /// Treats the replies as one per device in send order, so a lost reply shifts the values
+        /// after it onto the next device until the next tick.
         /// </summary>
         private void processData()
         {
@@ -533,20 +534,21 @@ namespace ModbusManager
                 ).ToArray();
 
             List<string> res = new List<string>();
+            bool replied = recievedData.Count > 57;
 
             // A valid reply is 58 chars: a 2-char prefix, 55 chars of signed values, then CR at
             // index 57.
-            if (recievedData.Count > 57)
+            if (replied)
             {
 
-                String rec = new string(recievedData.ToList().ToArray());
+                String rec = new string(recievedData.Take(58).ToArray());
 
                 if (!rec.Contains("?") && rec.IndexOf("\r") == 57)
                 {
                     String[] arrOperater = getOperater(rec);
 
-                    // Drops the 2-char prefix and the CR; splitting on signs leaves an empty first
-                    // item when the data starts with a sign.
+                    // Drops the 2-char prefix, which holds the first sign, and the CR, so the split
+                    // gives one number for each sign.
                     rec = rec.Substring(2, 55);
                     string[] rep = rec.Split('+', '-');
 
@@ -558,13 +560,15 @@ namespace ModbusManager
                         res.Add(rep_val.ToString());
                     }
                     bError[countAS] = false;
+                    // Only this reply is taken; the next devices' replies stay queued.
+                    for (int i = 0; i < 58; i++) recievedData.Dequeue();
                 }
                 else
                 {
                     bError[countAS] = true;
+                    recievedData.Clear();
                 }
-                recievedData.Clear();
-                serialPort.Close();
+                if (countAS == lengthDevice - 1) serialPort.Close();
             }
 
             // After a bad frame, input is dropped until a chunk ends in CR, to get back in step
@@ -581,13 +585,13 @@ namespace ModbusManager
             }
             try
             {
-                if (ValueUpdated != null)
+                if (ValueUpdated != null && replied)
                 {
                     ValueUpdateArgs v = new ValueUpdateArgs();
                     v.Mode = ModbusMode.ASRTU;
                     v.ResultAsRTU = res;
-                    // The event fires on every data chunk, even with an empty res, and advances
-                    // countAS each time.
+                    // The event fires once for each reply, with an empty res for a bad one, and
+                    // advances countAS.
                     v.Device = x[countAS++];
                     ValueUpdated(v);
                 }
@@ -597,6 +601,8 @@ namespace ModbusManager
                 Console.WriteLine(se.Message);
                 ErrorLogger.ErrorLogger.Write(se.Message + "\n" + se.StackTrace);
             }
+            // Replies that arrived in the same chunk are taken at once.
+            if (recievedData.Count > 57) processData();
         }
 
         /// <summary>

@@ -91,7 +91,8 @@ namespace ReadModbusSerial
                     Connect_device = ConnectDevice();
                     if (Connect_device)
                     {
-                        _loop2 = true;
+                        // A Stop during the open has cleared _loop1, so polling does not start.
+                        _loop2 = _loop1;
                         // Returns only after a timeout, another failure or Stop, having closed the
                         // port.
                         read_modbus_serial(Serial_Data, Master);
@@ -245,7 +246,7 @@ namespace ReadModbusSerial
                                 this._loop2 = false;
                                 break;
                             }
-                            else if (e.Message.Contains("Function Code: 131"))
+                            else if (e is Modbus.SlaveException)
                             {
                                 results[i].slave_id = Serial[i].SlaveID;
                                 results[i].reg[j].reg_adr = Serial[i].RegisAddress[j];
@@ -254,8 +255,14 @@ namespace ReadModbusSerial
                             }
                             else
                             {
-                                // Any other error stops the current cycle without changing the
-                                // stored values.
+                                // Any other error marks this slave's values bad and stops the
+                                // current cycle.
+                                for (int _j = 0; _j < results[i].reg.Length; _j++)
+                                {
+                                    results[i].reg[_j].reg_val = (ushort)32767;
+                                    results[i].reg[_j].reg_stat = Reg_Error.ERROR;
+                                }
+                                results[i].device_error = Device_Error.ERROR;
                                 this._loop2 = false;
                                 break;
                             }

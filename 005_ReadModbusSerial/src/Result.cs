@@ -10,7 +10,7 @@ namespace ReadModbusSerial
         public Device_Error device_error = Device_Error.NORMAL;
     }
     /// <summary>
-    /// ERROR marks the whole slave after a failed connection or a timeout.
+    /// ERROR marks the whole slave after a failed connection, a timeout or another read error.
     /// </summary>
     public enum Device_Error
     {

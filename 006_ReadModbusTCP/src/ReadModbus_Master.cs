@@ -137,6 +137,7 @@ namespace ReadModbusTCP
                     Error_Message = ERROR_MESSAGE.FAILED_TO_CONNECT_SERVER;
                 }
             }
+            if (masterTcpClient != null) masterTcpClient.Close();
             // Re-arms the flag so a later call to Run polls again.
             _loop1 = true;
         }
@@ -280,7 +281,7 @@ namespace ReadModbusTCP
                             clear_value();
                             break;
                         }
-                        else if (ex.Message.Contains("Exception of type 'Modbus.SlaveException' was thrown.\r\nFunction Code: 131"))
+                        else if (ex is SlaveException)
                         {
                             lock ("thislock")
                             {
@@ -293,7 +294,7 @@ namespace ReadModbusTCP
                             index++;
                             continue;
                         }
-                        else if (ex.Message == "Unable to read data from the transport connection: An established connection was aborted by the software in your host machine.")
+                        else if (ex is System.IO.IOException)
                         {
                             
                             Error_Message = ERROR_MESSAGE.UNABLE_TO_READ_DATA_FROM_TRANSTPORT_CONNECTION;

@@ -13,7 +13,7 @@ namespace ServerManager
             Every5Minutes = 300,
             Every10Minutes = 600,
             Every60Minutes = 3600,
-            EveryDay = 90000,
+            EveryDay = 86400,
         }
         public delegate void ServerCallUploadingHandler();
         public event ServerCallUploadingHandler ServerCalledUpload;

@@ -1,7 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using ModbusManager;
 using MySql.Data.MySqlClient;
 using Xunit;
@@ -96,29 +102,89 @@ namespace CoreTests
         public void AsciiModulesAnswerOverSerialAndTcp()
         {
             using (var link = new SerialLink())
+            using (var slowLink = new SerialLink())
             {
                 var device = new DeviceStandIn.DeviceStandIn();
                 device.Hold("ascii:1=1.234,-5.5,0,12,-0.001,7,8,-99.999");
+                device.Hold("ascii:2=2,4,6,8,-1,-3,-5,-7");
                 device.ServeSerial(link.B, true);
                 int port = device.ServeTcp(0, true);
-                var serial = new Reader(new SerialPort(link.A, 9600), new[] { new SerialDeviceInfo { SlaveAddress = 1, TargetDevice = "rtu module" } }, true);
+                // A module whose reply comes in two pieces, as over a slow line.
+                var slowModule = new SerialPort(slowLink.B, 9600);
+                slowModule.Open();
+                new Thread(() =>
+                {
+                    try
+                    {
+                        while (true)
+                        {
+                            string reply = device.AnswerAscii(slowModule.ReadTo("\r"));
+                            slowModule.Write(reply.Substring(0, 30));
+                            Thread.Sleep(200);
+                            slowModule.Write(reply.Substring(30));
+                        }
+                    }
+                    catch (Exception) { }
+                }) { IsBackground = true }.Start();
+                var serial = new Reader(new SerialPort(link.A, 9600), new[]
+                {
+                    new SerialDeviceInfo { SlaveAddress = 1, TargetDevice = "rtu module" },
+                    new SerialDeviceInfo { SlaveAddress = 2, TargetDevice = "second module" },
+                    new SerialDeviceInfo { SlaveAddress = 3, TargetDevice = "silent module" },
+                }, true);
+                var slow = new Reader(new SerialPort(slowLink.A, 9600), new[] { new SerialDeviceInfo { SlaveAddress = 1, TargetDevice = "slow module" } }, true);
                 var tcp = new Reader("127.0.0.1", port, 1, null, null, "tcp module", true);
-                var updates = Collect(serial, tcp);
+                var updates = Collect(serial, slow, tcp);
                 serial.Start();
+                slow.Start();
                 tcp.Start();
-                Thread.Sleep(3600);
+                // Two ticks: module 3 never answers, and the port it leaves open polls again.
+                Thread.Sleep(6600);
                 serial.Stop();
+                slow.Stop();
                 tcp.Stop();
+                slowModule.Close();
                 var seen = Taken(updates);
                 var expected = new[] { "1.234", "-5.5", "0", "12", "-0.001", "7", "8", "-99.999" };
-                ValueUpdateArgs fromSerial = seen.First(v => v.Mode == ModbusMode.ASRTU && v.ResultAsRTU.Count > 0);
-                Assert.Equal("rtu module", fromSerial.Device);
-                Assert.Equal(expected, fromSerial.ResultAsRTU);
+                var fromSerial = seen.Where(v => v.Mode == ModbusMode.ASRTU).ToList();
+                Assert.Equal(2, fromSerial.Count(v => v.Device.Equals("rtu module")));
+                Assert.All(fromSerial.Where(v => v.Device.Equals("rtu module") || v.Device.Equals("slow module")), v => Assert.Equal(expected, v.ResultAsRTU));
+                Assert.Equal(2, fromSerial.Count(v => v.Device.Equals("second module")));
+                Assert.All(fromSerial.Where(v => v.Device.Equals("second module")), v => Assert.Equal(new[] { "2", "4", "6", "8", "-1", "-3", "-5", "-7" }, v.ResultAsRTU));
+                Assert.Equal(2, fromSerial.Count(v => v.Device.Equals("slow module")));
+                Assert.DoesNotContain(fromSerial, v => v.Device.Equals("silent module"));
                 ValueUpdateArgs fromTcp = seen.First(v => v.Mode == ModbusMode.ASTCP);
                 Assert.Equal("tcp module", fromTcp.Device);
                 Assert.Equal(expected, fromTcp.ResultAsTCP);
                 device.Stop();
             }
+        }
+
+        [Fact]
+        public void AsciiTcpPollClosesItsConnectionAndFailsOnACutReply()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var module = new ASTCP("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 1);
+            Task<List<string>> poll = Task.Run(() => module.getData());
+            using (TcpClient answered = listener.AcceptTcpClient())
+            {
+                NetworkStream stream = answered.GetStream();
+                byte[] command = new byte[4];
+                stream.ReadExactly(command);
+                Assert.Equal("#01\r", Encoding.ASCII.GetString(command));
+                stream.Write(Encoding.ASCII.GetBytes(">+01.000+02.000+03.000+04.000+05.000+06.000+07.000-08.500\r"));
+                Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "-8.5" }, poll.Result);
+                stream.ReadTimeout = 2000;
+                Assert.Equal(0, stream.Read(command, 0, 4));
+            }
+
+            poll = Task.Run(() => module.getData());
+            using (TcpClient cut = listener.AcceptTcpClient())
+                cut.GetStream().Write(Encoding.ASCII.GetBytes(">+01.0"));
+            var failure = Assert.Throws<AggregateException>(() => poll.Wait(3000));
+            Assert.IsType<IOException>(failure.InnerException);
+            listener.Stop();
         }
 
         [Fact]

@@ -13,6 +13,8 @@ namespace CoreTests
         {
             var manager = new ServerManager.ServerManager();
             Assert.Equal(Period.EveryMinute, manager.UploadingPeriod);
+            manager.UploadingPeriod = Period.EveryDay;
+            Assert.Equal(TimeSpan.FromDays(1).TotalSeconds, (int)manager.UploadingPeriod);
             manager.UploadingPeriod = (Period)1;
             int ticks = 0;
             manager.ServerCalledUpload += () => Interlocked.Increment(ref ticks);
