@@ -390,9 +390,9 @@ namespace ModulePair
 					}
 					set
 					{
-						// Type.ToString gives the full name, such as "System.Int16", which the
-						// getter does not match, so a type set here reads back as ushort.
-						this.DataType = value.ToString();
+						// The signed short type is stored as "short", the name the getter and the
+						// device files use; other types keep their full name.
+						this.DataType = value == typeof(short) ? "short" : value.ToString();
 					}
 				}
 				public float Gain { get; set; }

@@ -87,14 +87,16 @@ namespace ModulePair
         }
 
         /// <summary>
-        /// DeviceIndex is the position in DeviceStore cast to byte: a device not in the store gives
-        /// -1, stored as 255, and indexes above 255 wrap.
+        /// DeviceIndex is the position in DeviceStore and ProbeIndex the probe's position in the
+        /// tower at TowerIndex, each cast to byte: one not found gives -1, stored as 255, and
+        /// indexes above 255 wrap.
         /// </summary>
         public void AddModule(int TowerIndex, Probes.Probe Probe, Device Device, Device.Registers.Register Register)
         {
             UserConfig.Module _newModule = new UserConfig.Module();
 
             _newModule.DeviceIndex = (byte)DeviceStore.IndexOf(Device);
+            _newModule.ProbeIndex = (byte)TowerPool[TowerIndex].ProbePool.ProbesList.IndexOf(Probe);
             _newModule.RegisterIndex = Register.Address;
             _newModule.GroupIndex = (byte)TowerIndex;
 

@@ -51,13 +51,11 @@ namespace Main {
             // line.
             DBinf = new DBman.ConnectInf(DBinfSaver.configs);
             DBService = new DBman.SvService(DBinf.GetProvider());
-            // Only DbException is caught here. Any other exception from OpenDB propagates to the
-            // caller of DatabaseInit.
+            // Only a DbException with the code below is handled here. Any other exception from
+            // OpenDB propagates to the caller of DatabaseInit.
             try {
                 DBService.OpenDB(DBinf.GetConnString());
             } catch (DbException er) {
-                // A DbException with any other error code is caught and ignored, and startup goes
-                // on with the service whose open failed.
                 if (er.ErrorCode == -2147467259) {  // Database doesn't has date within limited
                     var result = MessageBox.Show(
                         "The specified database has been expired! Do you want to use local database?",
@@ -96,6 +94,8 @@ namespace Main {
                             break;
                         }
                     }
+                } else {
+                    throw;
                 }
             }
 
@@ -125,7 +125,7 @@ namespace Main {
             // Values are inserted by position, so they must match the column order of POMs_log:
             // time, 6 machine values, then 6 statuses.
             DBService.Update(" INSERT INTO POMs_log " +
-                             " VALUES  ('" + DateTime.Now.ToString(DBService.SQLiteTimeFormat) + "',"+ MV[0]+ "," + MV[1] +
+                             " VALUES  ('" + D2.ToString(DBService.SQLiteTimeFormat) + "',"+ MV[0]+ "," + MV[1] +
                                         "," + MV[2] + "," + MV[3] + "," + MV[4] + "," + MV[5] +
                                         ","+ ST[0] + "," + ST[1] + "," + ST[2] + "," + ST[3] + "," + ST[4] + "," + ST[5] +" )");
         }
@@ -142,10 +142,9 @@ namespace Main {
                 float FR, float FR_R, float FR_SP, byte FR_ST,
                 float VoTotal, float VoRatio, float VoRatio_Q, byte MainMachineSt
             ) {
-            // Floats are written with the current culture. This relies on a culture that uses '.'
-            // as the decimal separator, for example 1.5 rather than 1,5, which would split into
-            // two values.
-            DBService.Update($@"INSERT INTO POMs_log2 (DateTime,
+            // Floats are written with the invariant culture, so 1.5 stays 1.5 and never becomes
+            // the two values 1,5.
+            DBService.Update(FormattableString.Invariant($@"INSERT INTO POMs_log2 (DateTime,
                                 TW,   TW_R,   TW_SP,   TW_ST,
                                 TA,   TA_R,   TA_SP,   TA_ST,
                                 TM,   TM_R,   TM_SP,   TM_ST,
@@ -157,7 +156,7 @@ namespace Main {
                                 FR,   FR_R,   FR_SP,   FR_ST,
                                 VoTotal, VoRatio, VoRatio_Q, MainMachineSt)
                             VALUES  (
-                                {DBService.NOW()},  
+                                '{D2.ToString(DBService.SQLiteTimeFormat)}',  
                                 {TW},   {TW_R},   {TW_SP}, {TW_ST},
                                 {TA},   {TA_R},   {TA_SP}, {TA_ST},
                                 {TM},   {TM_R},   {TM_SP}, {TM_ST},
@@ -168,7 +167,7 @@ namespace Main {
                                 {NH},   {NH_R},   {NH_SP}, {NH_ST}, 
                                 {FR}, {FR_R}, {FR_SP}, {FR_ST},
                                 {VoTotal}, {VoRatio}, {VoRatio_Q}, {MainMachineSt}
-                )");
+                )"));
         }
         public static void SVRecord(
                 float TW, float TW_R, float TW_SP, byte TW_ST,
@@ -184,7 +183,7 @@ namespace Main {
             ) {
             // This updates the single row with Id '0'. If that row does not exist, nothing is
             // stored and no error is raised.
-            DBService.Update($@"UPDATE POMs_SVRec SET
+            DBService.Update(FormattableString.Invariant($@"UPDATE POMs_SVRec SET
                                 DateTime = {DBService.NOW()},
                                 TW = {TW}, TW_R = {TW_R}, TW_SP = {TW_SP}, TW_ST = {TW_ST},
                                 TA = {TA}, TA_R = {TA_R}, TA_SP = {TA_SP}, TA_ST = {TA_ST},
@@ -195,7 +194,7 @@ namespace Main {
                                 NO = {NO}, NO_R = {NO_R}, NO_SP = {NO_SP}, NO_ST = {NO_ST},
                                 NH = {NH}, NH_R = {NH_R}, NH_SP = {NH_SP}, NH_ST = {NH_ST},
                                 FR = {FR}, FR_R = {FR_R}, FR_SP = {FR_SP}, FR_ST = {FR_ST},
-                                VoTotal = {VoTotal}, VoRatio = {VoRatio}, VoRatio_Q= {VoRatio_Q}, MainMachineSt = {MainMachineSt}" +
+                                VoTotal = {VoTotal}, VoRatio = {VoRatio}, VoRatio_Q= {VoRatio_Q}, MainMachineSt = {MainMachineSt}") +
                                 " WHERE Id = '0'"
                 );
         }

@@ -62,7 +62,7 @@ namespace Main
             {
                 if (i >= 2 && i <= 14)
                 {
-                    this.Controls[i].Font = new System.Drawing.Font(this.Controls[i].Name, 8.25f, this.Controls[i].Font.Style, this.Controls[i].Font.Unit);
+                    this.Controls[i].Font = new System.Drawing.Font(this.Controls[i].Font.FontFamily, 8.25f, this.Controls[i].Font.Style, this.Controls[i].Font.Unit);
                 }
 
                 this.Controls[i+1].Width = 50;
@@ -85,6 +85,9 @@ namespace Main
 
             Blinker = new System.Timers.Timer();
             Blinker.Interval = 1500;
+            // Ticks run on the row's UI thread, and the timer goes with the row.
+            Blinker.SynchronizingObject = this;
+            Disposed += (objD, e) => Blinker.Dispose();
             // Each colour is held for one 1500 ms interval, so a full blink cycle takes 3 s.
             Blinker.Elapsed += (objE, e) =>
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Data.Common;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -65,11 +66,14 @@ namespace FrameworkTests
             Assert.Equal(1L, Query("SELECT ST6 FROM POMs_log"));
 
             object[] values = Enumerable.Range(0, 9).SelectMany(i => new object[] { 1.5f + i, 2f, 3f, (byte)i }).Concat(new object[] { 10f, 0.5f, 0.25f, (byte)1 }).ToArray();
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
             typeof(MyDBman).GetMethod("LogRecord2DB2").Invoke(null, new object[] { DateTime.Now }.Concat(values).ToArray());
             Assert.Equal(9.5, Convert.ToDouble(Query("SELECT FR FROM POMs_log2")));
             Assert.Equal(0.25, Convert.ToDouble(Query("SELECT VoRatio_Q FROM POMs_log2")));
 
             typeof(MyDBman).GetMethod("SVRecord").Invoke(null, values);
+            Thread.CurrentThread.CurrentCulture = culture;
             Assert.Equal(3.5, Convert.ToDouble(Query("SELECT TM FROM POMs_SVRec WHERE Id = '0'")));
             Assert.Equal(1L, Query("SELECT MainMachineSt FROM POMs_SVRec WHERE Id = '0'"));
             Assert.NotNull(Query("SELECT DateTime FROM POMs_SVRec WHERE Id = '0'"));
@@ -145,12 +149,17 @@ namespace FrameworkTests
         {
             RowItem row = Show(r => r.BgColor1 = Color.Red);
             int own = row.BackColor.ToArgb();
+            bool offUiThread = false;
+            EventHandler check = (s, e) => offUiThread |= row.InvokeRequired;
+            row.BackColorChanged += check;
             row.ValueOutOfRange = true;
             Thread.Sleep(1700);
             int first = row.BackColor.ToArgb();
             Thread.Sleep(1500);
             int second = row.BackColor.ToArgb();
             Assert.Equal(new[] { own, Color.Red.ToArgb() }.OrderBy(c => c), new[] { first, second }.OrderBy(c => c));
+            row.BackColorChanged -= check;
+            Assert.False(offUiThread);
             row.ValueOutOfRange = false;
             Assert.Equal(own, row.BackColor.ToArgb());
             Thread.Sleep(1700);

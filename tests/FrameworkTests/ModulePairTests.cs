@@ -27,6 +27,8 @@ namespace FrameworkTests
             Assert.Equal("127.0.0.1", tcp.IPAddress);
             Assert.All(tcp.RegistersList, r => Assert.Same(tcp, r.OwnerDevice));
             Assert.Equal(typeof(short), tcp.RegistersList[1].dataType);
+            tcp.RegistersList[0].dataType = typeof(short);
+            Assert.Equal(typeof(short), tcp.RegistersList[0].dataType);
 
             manager.DeviceStore[0].Name = "changed";
             manager.UpdateStore();
@@ -53,11 +55,12 @@ namespace FrameworkTests
             Assert.NotSame(template.RegistersList[0], stackA.RegistersList[0]);
             Assert.Same(stackA, stackA.RegistersList[0].OwnerDevice);
 
-            manager.AddModule(0, north.ProbePool.ProbesList[0], template, template.RegistersList[1]);
+            manager.AddModule(0, north.ProbePool.ProbesList[1], template, template.RegistersList[1]);
             manager.AddModule(1, north.ProbePool.ProbesList[1], stackA, stackA.RegistersList[0]);
             UserConfig.Module first = manager.userConfig.ModuleList[0];
             Assert.Equal(manager.DeviceStore.IndexOf(template), first.DeviceIndex);
             Assert.Equal(2, first.RegisterIndex);
+            Assert.Equal(1, first.ProbeIndex);
             Assert.Equal(255, manager.userConfig.ModuleList[1].DeviceIndex);
             manager.RemoveModule(first);
             manager.RemoveModuleAt(0);
