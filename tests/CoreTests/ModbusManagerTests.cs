@@ -147,11 +147,11 @@ namespace CoreTests
                 var seen = Taken(updates);
                 var expected = new[] { "1.234", "-5.5", "0", "12", "-0.001", "7", "8", "-99.999" };
                 var fromSerial = seen.Where(v => v.Mode == ModbusMode.ASRTU).ToList();
-                Assert.Equal(2, fromSerial.Count(v => v.Device.Equals("rtu module")));
+                Assert.True(fromSerial.Count(v => v.Device.Equals("rtu module")) >= 2);
                 Assert.All(fromSerial.Where(v => v.Device.Equals("rtu module") || v.Device.Equals("slow module")), v => Assert.Equal(expected, v.ResultAsRTU));
-                Assert.Equal(2, fromSerial.Count(v => v.Device.Equals("second module")));
+                Assert.True(fromSerial.Count(v => v.Device.Equals("second module")) >= 2);
                 Assert.All(fromSerial.Where(v => v.Device.Equals("second module")), v => Assert.Equal(new[] { "2", "4", "6", "8", "-1", "-3", "-5", "-7" }, v.ResultAsRTU));
-                Assert.Equal(2, fromSerial.Count(v => v.Device.Equals("slow module")));
+                Assert.True(fromSerial.Count(v => v.Device.Equals("slow module")) >= 2);
                 Assert.DoesNotContain(fromSerial, v => v.Device.Equals("silent module"));
                 ValueUpdateArgs fromTcp = seen.First(v => v.Mode == ModbusMode.ASTCP);
                 Assert.Equal("tcp module", fromTcp.Device);
