@@ -190,7 +190,7 @@ namespace ReadModbusSerial
                             }
                             else if (Serial[i].DataTypes.Length != Serial[i].RegisAddress.Length)
                             {
-                                // A length mismatch falls to the catch's last branch and ends the
+                                // A length mismatch falls to the catch's error branch and ends the
                                 // poll cycle.
                                 throw new Exception("Range Of Register Address not Equal Range Of DataType");
                             }
@@ -230,10 +230,10 @@ namespace ReadModbusSerial
                         }
                         catch (Exception e)
                         {
-                            // A timeout marks every register of this slave bad and leaves polling
-                            // for a reconnect; break leaves only the inner loop, so later slaves
-                            // are still read.
-                            if (e.Message.Contains("The operation has timed out."))
+                            // A timeout, or any other error that is not an exception reply, marks
+                            // every register of this slave bad and leaves polling for a reconnect;
+                            // break leaves only the inner loop, so later slaves are still read.
+                            if (!(e is Modbus.SlaveException))
                             {
                                 for (int _j = 0; _j < results[i].reg.Length; _j++)
                                 {
@@ -242,29 +242,17 @@ namespace ReadModbusSerial
                                     results[i].reg[_j].reg_stat = Reg_Error.ERROR;
                                     results[i].device_error = Device_Error.ERROR;
                                 }
-                                Error_Message = ErrorMessage.Operation_Has_Timeout;
+                                if (e.Message.Contains("The operation has timed out."))
+                                    Error_Message = ErrorMessage.Operation_Has_Timeout;
                                 this._loop2 = false;
                                 break;
                             }
-                            else if (e is Modbus.SlaveException)
+                            else
                             {
                                 results[i].slave_id = Serial[i].SlaveID;
                                 results[i].reg[j].reg_adr = Serial[i].RegisAddress[j];
                                 results[i].reg[j].reg_val = (ushort)32767;
                                 results[i].reg[j].reg_stat = Reg_Error.ILLEGAL_ADDRESS;
-                            }
-                            else
-                            {
-                                // Any other error marks this slave's values bad and stops the
-                                // current cycle.
-                                for (int _j = 0; _j < results[i].reg.Length; _j++)
-                                {
-                                    results[i].reg[_j].reg_val = (ushort)32767;
-                                    results[i].reg[_j].reg_stat = Reg_Error.ERROR;
-                                }
-                                results[i].device_error = Device_Error.ERROR;
-                                this._loop2 = false;
-                                break;
                             }
                         }
 
