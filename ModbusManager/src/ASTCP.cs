@@ -35,7 +35,7 @@ namespace ModbusManager
                 }
             }
 
-            return arrStr.ToArray(); ;
+            return arrStr.ToArray();
         }
 
         /// <summary>
@@ -49,19 +49,18 @@ namespace ModbusManager
             NetworkStream ns = tcpC.GetStream();
             
 
-                        byte slaveAdrByte = SlaveAdr;
-                        string deviceAddress = String.Format("{0:X2}", slaveAdrByte);
+                        string deviceAddress = String.Format("{0:X2}", SlaveAdr);
                         string mess = "#"+ deviceAddress +"\r";
             byte[] bToSend = System.Text.Encoding.ASCII.GetBytes(mess);
             ns.Write(bToSend, 0, bToSend.Length);
-            bToSend = new byte[256];
+            byte[] bReceived = new byte[256];
             string strRec = "";
             // Reads until a CR arrives; a peer that closes first makes Read return 0.
             while (true)
             {
-                int k = ns.Read(bToSend, 0, bToSend.Length);
+                int k = ns.Read(bReceived, 0, bReceived.Length);
                 if (k == 0) throw new System.IO.IOException("The connection was closed before the reply ended.");
-                strRec = strRec + System.Text.Encoding.ASCII.GetString(bToSend, 0, k);
+                strRec = strRec + System.Text.Encoding.ASCII.GetString(bReceived, 0, k);
 
                 if (strRec.Contains("\r"))
                 {

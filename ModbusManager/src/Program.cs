@@ -19,22 +19,22 @@ namespace ModbusManager
     {
         static void Main(string[] args)
         {
-            ModbusManager M = new ModbusManager();
+            ModbusManager manager = new ModbusManager();
 
-            ushort[] trns = new ushort[] { 1,2,3};
+            ushort[] regAdrs = new ushort[] { 1,2,3};
             // Holding registers (function 3) for the three addresses.
             byte[] types = new byte[] { 3, 3, 3 };
-            Reader reader = new Reader("127.0.0.1", 502, 5 , trns, types);
-            M.Workers.Add(reader);
-            M.Start();
+            Reader reader = new Reader("127.0.0.1", 502, 5 , regAdrs, types);
+            manager.Workers.Add(reader);
+            manager.Start();
             Console.WriteLine("GOOOO");
             Console.ReadLine();
             reader.Stop();
-            M.Workers.Remove(reader);
+            manager.Workers.Remove(reader);
 
-            reader = new Reader("127.0.0.1", 502, 6, trns, types);
-            M.Workers.Add(reader);
-            M.Start();
+            reader = new Reader("127.0.0.1", 502, 6, regAdrs, types);
+            manager.Workers.Add(reader);
+            manager.Start();
             Console.ReadLine();
         }
     }

@@ -104,7 +104,7 @@ namespace ModbusManager
         private String SerialPortname;
 
         public System.Timers.Timer Refresher;
-        public System.Timers.Timer re;
+        public System.Timers.Timer PollTimer;
         public System.Threading.Thread Threader;
         public Object TargetDevice;
 
@@ -138,10 +138,10 @@ namespace ModbusManager
 
             ConnectionMode = ModbusMode.SQL;
             sqlManager = new SQLManager(serverName, username, password, table, database, regAdrs, status.Equals("True"));
-            re = new System.Timers.Timer();
-            re.Interval = 3000;
-            re.Elapsed += Refresher_Elapsed2;
-            re.Start();
+            PollTimer = new System.Timers.Timer();
+            PollTimer.Interval = 3000;
+            PollTimer.Elapsed += PollTimer_ElapsedSQL;
+            PollTimer.Start();
             TargetDevice = targetDevice;
 
         }
@@ -154,10 +154,10 @@ namespace ModbusManager
 
             ConnectionMode = ModbusMode.MySQL;
             mySQLManager = new MySQLManager(IP, port, username, password, table, database, regAdrs, status.Equals("True"));
-            re = new System.Timers.Timer();
-            re.Interval = 3000;
-            re.Elapsed += Refresher_Elapsed6;
-            re.Start();
+            PollTimer = new System.Timers.Timer();
+            PollTimer.Interval = 3000;
+            PollTimer.Elapsed += PollTimer_ElapsedMySQL;
+            PollTimer.Start();
             TargetDevice = targetDevice;
 
         }
@@ -169,10 +169,10 @@ namespace ModbusManager
         {
 
             ConnectionMode = ModbusMode.CAL;
-            re = new System.Timers.Timer();
-            re.Interval = 3000;
-            re.Elapsed += Refresher_Elapsed3;
-            re.Start();
+            PollTimer = new System.Timers.Timer();
+            PollTimer.Interval = 3000;
+            PollTimer.Elapsed += PollTimer_ElapsedCAL;
+            PollTimer.Start();
             TargetDevice = targetDevice;
 
         }
@@ -198,7 +198,7 @@ namespace ModbusManager
             tcpReader.TimewaitToRetry = 5000;
             Refresher = new System.Timers.Timer();
             Refresher.Interval = 3000;
-            Refresher.Elapsed += Refresher_Elapsed;
+            Refresher.Elapsed += Refresher_ElapsedTCP;
             Threader = new System.Threading.Thread(Starter);
 
         }
@@ -223,7 +223,7 @@ namespace ModbusManager
             tcpReader.Retry = 1;
             Refresher = new System.Timers.Timer();
             Refresher.Interval = 3000;
-            Refresher.Elapsed += Refresher_Elapsed;
+            Refresher.Elapsed += Refresher_ElapsedTCP;
             Threader = new System.Threading.Thread(Starter);
             TargetDevice = targetDevice;
 
@@ -236,9 +236,9 @@ namespace ModbusManager
             ConnectionMode = ModbusMode.ASTCP;
             aSTCP = new ASTCP(IPstring, Port, SlaveAdr);
             TargetDevice = targetDevice;
-            re = new System.Timers.Timer();
-            re.Interval = 3000;
-            re.Elapsed += Refresher_Elapsed5;
+            PollTimer = new System.Timers.Timer();
+            PollTimer.Interval = 3000;
+            PollTimer.Elapsed += PollTimer_ElapsedASTCP;
         }
 
         /// <summary>
@@ -250,13 +250,11 @@ namespace ModbusManager
             serialReader = new ReadModbusSerial.ReadModbusSerial(this.SerialPortname = Port.PortName, Port.BaudRate, Port.DataBits, Port.Parity, Port.StopBits);
             serialReader.Poll_Time = 3000;
             serialReader.serialPort.Open();
-            Modbus.Serial.SerialPortAdapter AD = new Modbus.Serial.SerialPortAdapter(serialReader.serialPort);
-            Modbus.Device.ModbusSerialMaster MDS = Modbus.Device.ModbusSerialMaster.CreateRtu(AD);
-            serialReader.Master = MDS;
+            serialReader.Master = Modbus.Device.ModbusSerialMaster.CreateRtu(new Modbus.Serial.SerialPortAdapter(serialReader.serialPort));
             serialReader.Connect_device = true;
             Refresher = new System.Timers.Timer();
             Refresher.Interval = serialReader.Poll_Time;
-            Refresher.Elapsed += Refresher_Elapsed1;
+            Refresher.Elapsed += Refresher_ElapsedRTU;
             // Kept in the same order as DeviceDatas so Devices lines up index for index with
             // ResultSerial.
             this.deviceTargets = DeviceDatas.Select(dev => dev.TargetDevice).ToArray();
@@ -269,8 +267,7 @@ namespace ModbusManager
                      DataTypes = Array.ConvertAll(d.RegisterTypes, val => (ReadModbusSerial.DataType)val)
                  }).ToArray();
             this.srlParam = settings;
-            System.Threading.ParameterizedThreadStart T = new System.Threading.ParameterizedThreadStart(Starter);
-            Threader = new System.Threading.Thread(T);
+            Threader = new System.Threading.Thread(Starter);
         }
 
         /// <summary>
@@ -334,7 +331,7 @@ namespace ModbusManager
         /// TCP tick: takes the newest values from the polling thread; it does not poll the device
         /// itself.
         /// </summary>
-        private void Refresher_Elapsed(Object sender, ElapsedEventArgs e)
+        private void Refresher_ElapsedTCP(Object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -363,7 +360,7 @@ namespace ModbusManager
             }
         }
 
-        private void Refresher_Elapsed1(Object sender, ElapsedEventArgs e)
+        private void Refresher_ElapsedRTU(Object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -390,7 +387,7 @@ namespace ModbusManager
         }
 
         //START SQL TIMER
-        private void Refresher_Elapsed2(Object sender, ElapsedEventArgs e)
+        private void PollTimer_ElapsedSQL(Object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -414,7 +411,7 @@ namespace ModbusManager
         //END SQL TIMER
 
         //START MODEL TIMER
-        private void Refresher_Elapsed3(Object sender, ElapsedEventArgs e)
+        private void PollTimer_ElapsedCAL(Object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -436,7 +433,7 @@ namespace ModbusManager
         }
         //END MODEL TIMER
 
-        private void Refresher_Elapsed4(object sender, ElapsedEventArgs e)
+        private void PollTimer_ElapsedASRTU(object sender, ElapsedEventArgs e)
         {
             // The port stays open when a reply was lost, so it is opened only when closed; the
             // replies of this tick are counted from the first device again.
@@ -458,7 +455,7 @@ namespace ModbusManager
         /// <summary>
         /// A network failure or a bad reply is logged like the other handlers' errors.
         /// </summary>
-        private void Refresher_Elapsed5(Object sender, ElapsedEventArgs e)
+        private void PollTimer_ElapsedASTCP(Object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -482,7 +479,7 @@ namespace ModbusManager
         }
 
         //START MYSQL TIMER
-        private void Refresher_Elapsed6(Object sender, ElapsedEventArgs e)
+        private void PollTimer_ElapsedMySQL(Object sender, ElapsedEventArgs e)
         {
             try
             {
@@ -528,7 +525,7 @@ namespace ModbusManager
                 countAS = 0;
             }
 
-            var x =
+            var targets =
                 (from d in deviceDatas
                  select d.TargetDevice
                 ).ToArray();
@@ -592,7 +589,7 @@ namespace ModbusManager
                     v.ResultAsRTU = res;
                     // The event fires once for each reply, with an empty res for a bad one, and
                     // advances countAS.
-                    v.Device = x[countAS++];
+                    v.Device = targets[countAS++];
                     ValueUpdated(v);
                 }
             }
@@ -625,7 +622,7 @@ namespace ModbusManager
 
         /// <summary>
         /// Thread and timer for TCP and RTU; SQL, MySQL and CAL, started in their constructors, run
-        /// on the timer re, which this enables again after Stop.
+        /// on PollTimer, which this enables again after Stop.
         /// </summary>
         public void Start()
         {
@@ -644,14 +641,14 @@ namespace ModbusManager
                 {
                     // A new timer on each Start, so calling Start twice leaves an earlier timer
                     // still sending.
-                    re = new System.Timers.Timer();
-                    re.Interval = 3000;
-                    re.Elapsed += Refresher_Elapsed4;
-                    re.Enabled = true;
+                    PollTimer = new System.Timers.Timer();
+                    PollTimer.Interval = 3000;
+                    PollTimer.Elapsed += PollTimer_ElapsedASRTU;
+                    PollTimer.Enabled = true;
                 }
                 else if (ConnectionMode == ModbusMode.ASTCP)
                 {
-                    re.Enabled = true;
+                    PollTimer.Enabled = true;
                 }
 
             }
@@ -660,11 +657,11 @@ namespace ModbusManager
                 ErrorLogger.ErrorLogger.Write(ex.Message + "\n" + ex.StackTrace);
             }
             //THREAD FINISH
-            if (ConnectionMode != ModbusMode.ASRTU && ConnectionMode != ModbusMode.ASTCP) (Refresher ?? re).Enabled = true;
+            if (ConnectionMode != ModbusMode.ASRTU && ConnectionMode != ModbusMode.ASTCP) (Refresher ?? PollTimer).Enabled = true;
         }
 
         /// <summary>
-        /// ASTCP, SQL, MySQL and CAL stop their timer re; the last branch is RTU.
+        /// ASTCP, SQL, MySQL and CAL stop PollTimer; the last branch is RTU.
         /// </summary>
         public void Stop()
         {
@@ -677,12 +674,12 @@ namespace ModbusManager
             {
                 // Gives a reply in flight time to arrive before the port is closed.
                 System.Threading.Thread.Sleep(1000);
-                re.Enabled = false;
+                PollTimer.Enabled = false;
                 serialPort.Close();
             }
             else if (ConnectionMode != ModbusMode.RTU)
             {
-                re.Enabled = false;
+                PollTimer.Enabled = false;
             }
             else
             {
