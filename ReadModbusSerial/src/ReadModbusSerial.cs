@@ -6,8 +6,8 @@ using System.IO.Ports;
 namespace ReadModbusSerial
 {
     /// <summary>
-    /// Blocking poller: Run does not return until Stop or Disconnect clears _loop1, so it needs its
-    /// own thread.
+    /// Blocking poller: Run does not return until Stop or Disconnect clears _connectLoop, so it needs
+    /// its own thread.
     /// </summary>
     public class ReadModbusSerial
     {
@@ -19,8 +19,8 @@ namespace ReadModbusSerial
         #endregion
         #region Param
         public bool Connect_device = false;
-        bool _loop1 = true;
-        bool _loop2 = true;
+        bool _connectLoop = true;
+        bool _pollLoop = true;
         public int Timeout = 1000;
         public int Retry = 1;
         public int TimewaitToRetry = 500;
@@ -83,16 +83,16 @@ namespace ReadModbusSerial
                     }
                 }
 
-                _loop1 = true;
-                while (_loop1)
+                _connectLoop = true;
+                while (_connectLoop)
                 {
                     // Each pass builds a new master over the same port, so reconnects after a
                     // timeout reuse the port settings.
                     Connect_device = ConnectDevice();
                     if (Connect_device)
                     {
-                        // A Stop during the open has cleared _loop1, so polling does not start.
-                        _loop2 = _loop1;
+                        // A Stop during the open has cleared _connectLoop, so polling does not start.
+                        _pollLoop = _connectLoop;
                         // Returns only after a timeout, another failure or Stop, having closed the
                         // port.
                         read_modbus_serial(Serial_Data, Master);
@@ -106,7 +106,7 @@ namespace ReadModbusSerial
                             results[i].device_error = Device_Error.ERROR;
                             for (int j = 0; j < results[i].reg.Length; j++)
                             {
-                                results[i].reg[j].reg_val = (ushort)32767;
+                                results[i].reg[j].reg_val = 32767;
                                 results[i].reg[j].reg_stat = Reg_Error.ERROR;
                             }
                         }
@@ -128,8 +128,7 @@ namespace ReadModbusSerial
         {
             try
             {
-                Modbus.Serial.SerialPortAdapter sp = new Modbus.Serial.SerialPortAdapter(serialPort);
-                Master = Modbus.Device.ModbusSerialMaster.CreateRtu(sp);
+                Master = Modbus.Device.ModbusSerialMaster.CreateRtu(new Modbus.Serial.SerialPortAdapter(serialPort));
                 Master.Transport.ReadTimeout = Master.Transport.WriteTimeout = Timeout;
                 Master.Transport.Retries = Retry;
                 Master.Transport.WaitToRetryMilliseconds = TimewaitToRetry;
@@ -161,7 +160,7 @@ namespace ReadModbusSerial
         {
             try
             {
-                _loop1 = false;
+                _connectLoop = false;
             }
             catch { }
         }
@@ -172,7 +171,7 @@ namespace ReadModbusSerial
         /// </summary>
         void read_modbus_serial(SerialData[] Serial, Modbus.Device.ModbusSerialMaster master)
         {
-            while (_loop2)
+            while (_pollLoop)
             {
                 for (int i = 0; i < Serial.Length; i++)
                 {
@@ -204,15 +203,15 @@ namespace ReadModbusSerial
                                     read = master.ReadInputRegisters(Serial[i].SlaveID, address, 1);
                                     break;
                                 case DataType.READ_COILS:
-                                    bool[] _read1 = master.ReadCoils(Serial[i].SlaveID, address, 1);
+                                    bool[] coils = master.ReadCoils(Serial[i].SlaveID, address, 1);
                                     // Coils and discrete inputs are stored as 0 or 1 so all kinds
                                     // share the ushort value field.
-                                    if (_read1[0]) read[0] = 1;
+                                    if (coils[0]) read[0] = 1;
                                     else read[0] = 0;
                                     break;
                                 case DataType.READ_DISCRETE_INPUTS:
-                                    bool[] _read2 = master.ReadInputs(Serial[i].SlaveID, address, 1);
-                                    if (_read2[0]) read[0] = 1;
+                                    bool[] inputs = master.ReadInputs(Serial[i].SlaveID, address, 1);
+                                    if (inputs[0]) read[0] = 1;
                                     else read[0] = 0;
                                     break;
                                 default:
@@ -238,20 +237,20 @@ namespace ReadModbusSerial
                                 for (int _j = 0; _j < results[i].reg.Length; _j++)
                                 {
                                     results[i].slave_id = Serial[i].SlaveID;
-                                    results[i].reg[_j].reg_val = (ushort)32767;
+                                    results[i].reg[_j].reg_val = 32767;
                                     results[i].reg[_j].reg_stat = Reg_Error.ERROR;
                                     results[i].device_error = Device_Error.ERROR;
                                 }
                                 if (e.Message.Contains("The operation has timed out."))
                                     Error_Message = ErrorMessage.Operation_Has_Timeout;
-                                this._loop2 = false;
+                                this._pollLoop = false;
                                 break;
                             }
                             else
                             {
                                 results[i].slave_id = Serial[i].SlaveID;
                                 results[i].reg[j].reg_adr = Serial[i].RegisAddress[j];
-                                results[i].reg[j].reg_val = (ushort)32767;
+                                results[i].reg[j].reg_val = 32767;
                                 results[i].reg[j].reg_stat = Reg_Error.ILLEGAL_ADDRESS;
                             }
                         }
@@ -272,8 +271,8 @@ namespace ReadModbusSerial
         {
             try
             {
-                this._loop1 = false;
-                this._loop2 = false;
+                this._connectLoop = false;
+                this._pollLoop = false;
                 // Closing the port here can make a read in progress fail, which also ends the poll
                 // loop.
                 if (serialPort.IsOpen)

@@ -54,8 +54,8 @@ namespace ReadModbusTCP
         public bool IpConnected = false;
         public bool DeviceConnected = false;
 
-        private bool _loop1 = true;
-        private bool _loop2 = true;
+        private bool _connectLoop = true;
+        private bool _pollLoop = true;
 
         private byte slave = 0;
         private int Port = 0;
@@ -121,14 +121,14 @@ namespace ReadModbusTCP
         {
             
             // Each pass opens a fresh connection and then polls until a fatal read error ends the
-            // inner loop; only Disconnect clears _loop1.
-            while (_loop1)
+            // inner loop; only Disconnect clears _connectLoop.
+            while (_connectLoop)
             {
                 Check_null();
                 IpConnected = Connected_server();
                 if (IpConnected)
                 {
-                    _loop2 = true;
+                    _pollLoop = true;
                     Read_modbus_tcp();
                 }
                 else
@@ -139,17 +139,16 @@ namespace ReadModbusTCP
             }
             if (masterTcpClient != null) masterTcpClient.Close();
             // Re-arms the flag so a later call to Run polls again.
-            _loop1 = true;
+            _connectLoop = true;
         }
         private bool Connected_server()
         {
             
             try
             {
-                int port = Port;
                 if (masterTcpClient == null)
                 {
-                    masterTcpClient = new TcpClient(IP, port);
+                    masterTcpClient = new TcpClient(IP, Port);
 
                 }
                 else
@@ -161,7 +160,7 @@ namespace ReadModbusTCP
                         masterTcpClient.Close();
                     }
                     masterTcpClient = null;
-                    masterTcpClient = new TcpClient(IP, port);
+                    masterTcpClient = new TcpClient(IP, Port);
                 }
 
                 master = ModbusIpMaster.CreateIp(masterTcpClient);
@@ -197,12 +196,12 @@ namespace ReadModbusTCP
         private void Read_modbus_tcp()
         {
             // Each address is read as exactly one coil, input or register.
-            ushort number_of_the_port_to_read = 1;
-            while (_loop2) 
+            ushort number_of_points_to_read = 1;
+            while (_pollLoop) 
             {
                 // Disconnect is checked once per poll cycle, so stopping can take up to one full
                 // pass over the addresses plus Poll_Time.
-                if (!_loop1)
+                if (!_connectLoop)
                 {
                     IpConnected = false;
                     try
@@ -222,12 +221,11 @@ namespace ReadModbusTCP
                 {
                     try
                     {
-                        ushort start_reg = System.Convert.ToUInt16(reg);
                         ushort[] holding_register;
                         switch (DataTypes[index])
                         {
                             case DataType.READ_COILS:
-                                bool[] value_coils = master.ReadCoils(slave, start_reg, number_of_the_port_to_read);
+                                bool[] value_coils = master.ReadCoils(slave, reg, number_of_points_to_read);
                                 // Coils and discrete inputs are stored as 1 or 0 so every Result
                                 // holds a ushort.
                                 if (value_coils[0])
@@ -240,7 +238,7 @@ namespace ReadModbusTCP
                                 }
                                 break;
                             case DataType.READ_DISCRETE_INPUTS:
-                                bool[] value_discrete = master.ReadInputs(slave, start_reg, number_of_the_port_to_read);
+                                bool[] value_discrete = master.ReadInputs(slave, reg, number_of_points_to_read);
                                 if (value_discrete[0])
                                 {
                                     holding_register = new ushort[] { 1 };
@@ -251,13 +249,13 @@ namespace ReadModbusTCP
                                 }
                                 break;
                             case DataType.READ_HOLDING_REGISTERS:
-                                holding_register = master.ReadHoldingRegisters(slave, start_reg, number_of_the_port_to_read);
+                                holding_register = master.ReadHoldingRegisters(slave, reg, number_of_points_to_read);
                                 break;
                             case DataType.READ_INPUT_REGISTERS:
-                                holding_register = master.ReadInputRegisters(slave, start_reg, number_of_the_port_to_read);
+                                holding_register = master.ReadInputRegisters(slave, reg, number_of_points_to_read);
                                 break;
                             default:
-                                holding_register = master.ReadHoldingRegisters(slave, start_reg, number_of_the_port_to_read);
+                                holding_register = master.ReadHoldingRegisters(slave, reg, number_of_points_to_read);
                                 break;
                         }
                         if(DebugEnabled)Console.WriteLine("Register {0}={1}", reg, holding_register[0]);
@@ -277,7 +275,7 @@ namespace ReadModbusTCP
                     {
                         if (ex.Message.Contains("The operation is not allowed on non-connected sockets."))
                         {
-                            _loop2 = false;
+                            _pollLoop = false;
                             clear_value();
                             break;
                         }
@@ -299,15 +297,15 @@ namespace ReadModbusTCP
                             
                             Error_Message = ERROR_MESSAGE.UNABLE_TO_READ_DATA_FROM_TRANSTPORT_CONNECTION;
                             DeviceConnected = false;
-                            // Clearing _loop2 drops back to Run, which reconnects.
-                            _loop2 = false;
+                            // Clearing _pollLoop drops back to Run, which reconnects.
+                            _pollLoop = false;
                             clear_value();
                             break;
                         }
                         else
                         {
                             // For other errors every value is invalidated and the rest of this
-                            // pass is skipped, but _loop2 stays set, so polling retries on the
+                            // pass is skipped, but _pollLoop stays set, so polling retries on the
                             // same connection after Poll_Time.
                             clear_value();
                             break;
@@ -344,7 +342,7 @@ namespace ReadModbusTCP
             try
             {
                 // Only sets a flag; the polling thread notices it at the start of its next cycle.
-                _loop1 = false;
+                _connectLoop = false;
 
             }
             catch { }
