@@ -353,12 +353,12 @@ namespace ModulePair
 			/// </summary>
 			public Registers Clone()
 			{
-				Registers _a = new Registers();
-				foreach (Register _g in this)
+				Registers _clone = new Registers();
+				foreach (Register _register in this)
 				{
-					_a.Add(_g.Clone());
+					_clone.Add(_register.Clone());
 				}
-				return _a;
+				return _clone;
 			}
 
 			[Serializable]
@@ -533,7 +533,7 @@ namespace ModulePair
 				get { return this.IPAddress == null ? "" : this.IPAddress.ToString(); }
 				// An empty string maps to null; a malformed one throws from Parse during
 				// deserialization.
-				set { this.IPAddress = string.IsNullOrEmpty(value) ? (IPAddress)null : System.Net.IPAddress.Parse(value); }
+				set { this.IPAddress = string.IsNullOrEmpty(value) ? null : System.Net.IPAddress.Parse(value); }
 			}
 			[XmlElement("Port")]
 			public ushort PortNumber { get; set; }

@@ -121,7 +121,7 @@ namespace ModulePair
                     if (this.SerialPorts == null) this.SerialPorts = new List<SerialPort>();
                     // A port whose name is already open is skipped, so calling this again does not
                     // create a second port for the same name.
-                    if (this.SerialPorts.Select(name => name.PortName).Contains(cfg.PortName))
+                    if (this.SerialPorts.Select(port => port.PortName).Contains(cfg.PortName))
                     {
                         continue;
                     }

@@ -26,7 +26,7 @@ namespace ServerManager
             get { return (Period)(int)(uploadingTimer.Interval / 1000); }
             // Period values are seconds, but Timer.Interval is milliseconds, e.g. Every5Minutes
             // 300 becomes 300000.
-            set { uploadingTimer.Interval = (double)((int)value * 1000); }
+            set { uploadingTimer.Interval = (int)value * 1000; }
         }
         Ping Pinger;
         readonly string ServerHostName = "upload.example";
