@@ -1,4 +1,5 @@
 using System;
+using ReadModbusTCP;
 
 namespace ModbusManager
 {
@@ -22,8 +23,7 @@ namespace ModbusManager
             ModbusManager manager = new ModbusManager();
 
             ushort[] regAdrs = new ushort[] { 1,2,3};
-            // Holding registers (function 3) for the three addresses.
-            byte[] types = new byte[] { 3, 3, 3 };
+            byte[] types = new byte[] { (byte)DataType.READ_HOLDING_REGISTERS, (byte)DataType.READ_HOLDING_REGISTERS, (byte)DataType.READ_HOLDING_REGISTERS };
             Reader reader = new Reader("127.0.0.1", 502, 5 , regAdrs, types);
             manager.Workers.Add(reader);
             manager.Start();
